@@ -89,10 +89,10 @@ class HttpSearchEngineProvider : ISearchService
         var client = CreateHttpClient();
         // The relative URI is resolved against the HttpClient base address; without a base
         // address, SendAsync throws.
-        var requestMessage = new HttpRequestMessage(HttpMethod.Post, GetRoute(endpoint));
+        using var requestMessage = new HttpRequestMessage(HttpMethod.Post, GetRoute(endpoint));
 
         requestMessage.Content = new StringContent(JsonSerializer.Serialize(request, _jsonOptions), Encoding.UTF8, "application/json");
-        var response = await client.SendAsync(requestMessage, cancellationToken);
+        using var response = await client.SendAsync(requestMessage, cancellationToken);
         // A non-success status throws with only the reason phrase, before the body is read. The
         // body of an error response is never read.
         HandleError(response);//может возникнуть исключение
